@@ -1,0 +1,55 @@
+using System.Collections;
+using UnityEngine;
+
+public class EmergencyLights : MonoBehaviour
+{
+    public Light Red;
+    public Light Blue;
+    public float TimeScale;
+    public float Speed;
+    private float _timer;
+
+    private int _flag;
+
+    void Start()
+    {
+        StartCoroutine(Emergency());
+    }
+
+    /// <summary>
+    /// Alternates red and blue forever, each ramping intensity up to 3, then resetting to 1 and
+    /// hiding.
+    /// </summary>
+    IEnumerator Emergency()
+    {
+        while (true)
+        {
+            Red.gameObject.SetActive(true);
+            // The step grows every frame, so the ramp accelerates. It uses scaled time, so it
+            // freezes at timeScale 0, and Speed must be positive for it to finish.
+            var tParam1 = Time.deltaTime*Speed;
+
+            while (Red.intensity < 3f)
+            {
+                Red.intensity += tParam1;
+                tParam1 += Time.deltaTime*Speed;
+                yield return null;
+            }
+            Red.intensity = 1f;
+            Red.gameObject.SetActive(false);
+
+            tParam1 = Time.deltaTime*Speed;
+            Blue.gameObject.SetActive(true);
+            while (Blue.intensity < 3f)
+            {
+                Blue.intensity += tParam1;
+                tParam1 += Time.deltaTime*Speed;
+                yield return null;
+            }
+            Blue.intensity = 1f;
+            Blue.gameObject.SetActive(false);
+            // This guarantees at least one frame per red/blue cycle.
+            yield return null;
+        }
+    }
+}
