@@ -14,7 +14,7 @@ public class GameManager : Singleton<GameManager>
 {
     public string JsonUrl;
     private const int BackscreenAdLimit = 3;
-    private const string IasStaticAds = "http://ads.example/ad/31.json";
+    public string IasStaticAds = "http://ads.example/ad/31.json";
 
     public float EditorWidth;
     public float EditorHeight;

@@ -243,9 +243,10 @@ public class PoliceCar : iCar
 
     IEnumerator FillSprite(float value)
     {
-        // The fill eases toward value by a deltaTime fraction of the gap each frame. The win check
-        // runs only after the loop ends, and each hit starts its own coroutine.
-        while (UiElemtnts.WinSprite.fillAmount != value)
+        // The fill eases toward value by a deltaTime fraction of the gap each frame, so it only
+        // comes close: the loop ends within 0.01 above value, or once a later hit's coroutine has
+        // pulled the fill below it. Then the win check runs.
+        while (UiElemtnts.WinSprite.fillAmount - value > 0.01f)
         {
             UiElemtnts.WinSprite.fillAmount = Mathf.Lerp(UiElemtnts.WinSprite.fillAmount, value, Time.deltaTime);
             yield return null;

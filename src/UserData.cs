@@ -2,7 +2,9 @@ using UnityEngine;
 
 public enum ControlType{
 	Accelerometer,
-	Touch
+	Touch,
+	Arrows = Touch,
+	Tilt = Accelerometer
 }
 
 
