@@ -104,7 +104,7 @@ public static class Program
         {
             var manager = GameManager.Instance;
             Console.WriteLine($"level {Application.loadedLevelName}, LevelIndex {(manager ? manager.LevelIndex : 0)}, " +
-                              $"UnlockedLevel {UserData.UnlockedLevel}, Music {UserData.Music}, Sound {UserData.Sound}, Control {UserData.Control}, " +
+                              $"UnlockedLevel {UserData.UnlockedLevel}, Music {UserData.Music}, Sound {UserData.Sound}, Control {(UserData.Control == ControlType.Arrows ? "Arrows" : "Tilt")}, " +
                               $"timeScale {Time.timeScale}, GamePaused {GameTools.GamePaused}, opened {Player.OpenedUrl ?? "none"}, quit {Player.QuitAsked}");
             return;
         }

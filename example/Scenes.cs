@@ -172,6 +172,7 @@ public static class Scenes
         policeBody.AddComponent<AudioSource>();
         var police = policeBody.AddComponent<PoliceCar>();
         police.aCar = Car(policeBody, 150);
+        police.rigidbody.isKinematic = true;
         policeBody.tag = "Player";
         police.Thief = thiefBody.transform;
         police.positions = positions.transform;
@@ -206,7 +207,12 @@ public static class Scenes
             GameOverWindow = Make("GameOverWindow", root.transform, active: false)
         };
         Button("Pause", gameUi, uiButtons, "Buttons", 600, 300).AddComponent<Scaler>().Execute = Scaler.Execution.OnStart;
-        Button("Reset", gameUi, police, "ResetPos");
+        var reset = Button("Reset", gameUi, police, "ResetPos");
+        reset.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+        var grow = reset.AddComponent<ScaleAnim>();
+        grow.Scale = Vector3.one;
+        grow.ScaleBefore = true;
+        grow.Speed = 2;
         ui.Arrows = Make("Arrows", gameUi.transform);
         var gaz = Make("Gaz", gameUi.transform, 500, -300);
         var tormuz = Make("Tormuz", gameUi.transform, -500, -300);
@@ -231,11 +237,6 @@ public static class Scenes
         var won = police.UiElemtnts.WonWindow;
         foreach (var name in new[] { "Next Level", "PlayAgain", "Menu" })
             Button(name, won, uiButtons, "Buttons");
-        won.transform.localScale = new Vector3(0.2f, 0.2f, 1);
-        var grow = won.AddComponent<ScaleAnim>();
-        grow.Scale = Vector3.one;
-        grow.ScaleBefore = true;
-        grow.Speed = 2;
 
         foreach (var name in new[] { "PlayAgain", "Menu" })
             Button(name, police.UiElemtnts.GameOverWindow, uiButtons, "Buttons");

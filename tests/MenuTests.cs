@@ -97,6 +97,6 @@ public class MenuTests : Host
 
         Run("click Pause", "click Menu");
         Assert.Equal(("Menu", 1f, false), (Application.loadedLevelName, Time.timeScale, GameTools.GamePaused));
-        Assert.Same(manager.gameObject, Assert.Single(Player.Objects.Where(g => g.GetComponent<GameManager>())));
+        Assert.Same(manager.gameObject, Assert.Single(Player.Objects, g => g.GetComponent<GameManager>()));
     }
 }
