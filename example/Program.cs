@@ -11,10 +11,11 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    /// <summary>Optional arguments: the screen's width and height (2340 1080 if not given).</summary>
+    public static void Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-        Scenes.Start(Player.PrefsFile, 2340, 1080);
+        Scenes.Start(Player.PrefsFile, args.Length == 2 ? int.Parse(args[0]) : 2340, args.Length == 2 ? int.Parse(args[1]) : 1080);
         string line;
         while ((line = Console.ReadLine()) != null)
             Run(line);
