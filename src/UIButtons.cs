@@ -48,6 +48,8 @@ public class UIButtons : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
+            Time.timeScale = 1;
+            GameTools.GamePaused = false;
             Singleton<LoadingScript>.Instance.gameObject.SetActive(true);
         }
     }

@@ -92,8 +92,8 @@ public class MenuTests : Host
         Assert.Equal(20, manager.LevelIndex);
         Assert.True(Object("WonWindow").activeSelf);
 
-        Run("key Space", "frames 2");
-        Assert.False(Object("WonWindow").activeSelf);
+        Run("click Pause", "key Space", "frames 2");
+        Assert.Equal((false, 1f, false), (Object("PauseWindow").activeSelf, Time.timeScale, GameTools.GamePaused));
 
         Run("click Pause", "click Menu");
         Assert.Equal(("Menu", 1f, false), (Application.loadedLevelName, Time.timeScale, GameTools.GamePaused));
