@@ -218,7 +218,7 @@ public class AICarScript : MonoBehaviour
             if (hit.collider.CompareTag("obstacle"))
             {
                 flag++;
-                avoidSensitivity += .5f;
+                avoidSensitivity += 1;
                 Debug.DrawLine(startPoint, hit.point, Color.white);
             }
         }

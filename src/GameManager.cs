@@ -102,16 +102,23 @@ public class GameManager : Singleton<GameManager>
                     yield return null;
                 }
             }
-            jsonWWW.Dispose();
 
             BackscreenAdsReady = true;
         }
+        jsonWWW.Dispose();
     }
 
     private IEnumerator FetchMainAds()
     {
         WWW jsonWWW = new WWW(JsonUrl);
         yield return jsonWWW;
+
+        // As with the back-screen feed, MainAdsReady stays false when the feed fails or is empty.
+        if (!string.IsNullOrEmpty(jsonWWW.error) || string.IsNullOrEmpty(jsonWWW.text))
+        {
+            jsonWWW.Dispose();
+            yield break;
+        }
 
         JSONNode rootNode = JSON.Parse(jsonWWW.text);
         var sorted = SortJsonAscending(rootNode);

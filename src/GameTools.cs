@@ -12,6 +12,7 @@ public class GameTools : MonoBehaviour
     private void Start()
     {
         RespawnPoints = new List<Transform>();
+        PointsInitialised = false;
         StartCoroutine(InitPoints());
     }
 

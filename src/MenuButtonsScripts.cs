@@ -38,7 +38,7 @@ public class MenuButtons : MonoBehaviour
                 // Labels are refreshed each time Settings opens so they show the stored values.
                 _Labels.MusicLabel.text = UserData.Music == 1 ? "ON" : "OFF";
                 _Labels.SoundLabel.text = UserData.Sound == 1 ? "ON" : "OFF";
-                _Labels.ControlLabel.text = UserData.Control == ControlType.Arrows ? "Arrow" : "Tilt";
+                _Labels.ControlLabel.text = UserData.Control == ControlType.Arrows ? "Arrows" : "Tilt";
 
                 GoogleAnalytics.Instance.LogScreen("Settings");
                 UiScreens.ChangeScreen(UiScreens.Settings, UiScreens.Menu);
@@ -57,7 +57,7 @@ public class MenuButtons : MonoBehaviour
                 break;
             case "Sound":
                 UserData.Sound = UserData.Sound == 1 ? 0 : 1;
-                _Labels.SoundLabel.text = UserData.Sound == 1 ? "ON" : " OFF";
+                _Labels.SoundLabel.text = UserData.Sound == 1 ? "ON" : "OFF";
                 GoogleAnalytics.Instance.LogEvent("Sounds", _Labels.SoundLabel.text);
                 break;
             case "Control":

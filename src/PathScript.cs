@@ -20,6 +20,7 @@ public class PathScript : MonoBehaviour
         // The list is built from child transforms when it is empty or changed is set.
         if (path.Count == 0 || changed)
         {
+            path.Clear();
             foreach (Transform node in transform.GetComponentsInChildren(typeof(Transform)))
             {
                 path.Add(node);

@@ -148,7 +148,7 @@ public class PoliceCar : iCar
         // A zero point means no collision has been recorded yet.
         if (_contactPoint.point != Vector3.zero)
         {
-            transform.position += (transform.position.x/transform.InverseTransformPoint(_contactPoint.point).magnitude > 0)
+            transform.position += (transform.InverseTransformPoint(_contactPoint.point).x < 0)
                                    ? transform.right*3f
                                    : transform.right*-3f;
         }

@@ -29,7 +29,7 @@ public class CarTests : Host
         var car = Get<AICarScript>("Thief").ACar;
         Run("move Obstacle 0 0 8", "frames 1");
         Assert.Equal((30f, 10f), (car.WheelRl.brakeTorque, car.WheelFl.steerAngle));
-        foreach (var (place, steer) in new[] { ("5 0 8", -10f), ("-5 0 8", 10f), ("8 0 0", -5f) })
+        foreach (var (place, steer) in new[] { ("5 0 8", -10f), ("-5 0 8", 10f), ("-7 0 8", 10f), ("8 0 0", -5f) })
         {
             Run("move Obstacle " + place, "frames 1");
             Assert.Equal(steer, car.WheelFl.steerAngle);

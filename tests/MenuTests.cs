@@ -38,7 +38,7 @@ public class MenuTests : Host
     public void SettingsFlipAndAreReadAtTheNextStart()
     {
         Run("click Settings", "click Music", "click Sound", "click Control");
-        Assert.Equal(new[] { "OFF", " OFF", "Arrows" }, new[] { "MusicLabel", "SoundLabel", "ControlLabel" }.Select(n => Get<UILabel>(n).text));
+        Assert.Equal(new[] { "OFF", "OFF", "Arrows" }, new[] { "MusicLabel", "SoundLabel", "ControlLabel" }.Select(n => Get<UILabel>(n).text));
         Assert.Equal(0, NGUITools.soundVolume);
         Run("click Back");
 

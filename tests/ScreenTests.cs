@@ -70,6 +70,8 @@ public class ScreenTests : Host
         var path = Get<PathScript>("ThiefPath");
         path.path.Clear();
         path.gameObject.SendMessage("OnDrawGizmos");
+        path.changed = true;
+        path.gameObject.SendMessage("OnDrawGizmos");
         Assert.Equal((24, new Vector3(0, 0, 40)), (path.path.Count, path.path[1].position));
     }
 }
