@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -33,8 +32,6 @@ public class UIButtons : MonoBehaviour
             TiltControl.SetActive(UserData.Control == ControlType.Tilt);
         }
     }
-
-    private static Dictionary<string, int> di;
 
     public UIElemtnts UiElemtnts;
 
