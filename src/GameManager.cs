@@ -46,10 +46,10 @@ public class GameManager : Singleton<GameManager>
         // Example: a 1280x720 design (1.778) on a 2340x1080 screen (2.167) gives Scale 1.219 and
         // PosScale 1; on a 4:3 screen (1.333), Scale and PosScale are both 0.75.
         float screenRatio = EditorWidth / EditorHeight;
-        float deviceScreenWidth = (float)Screen.width / (float)Screen.height;
+        float deviceScreenRatio = (float)Screen.width / Screen.height;
 
-        Scale = deviceScreenWidth / screenRatio;
-        PosScale = (screenRatio < deviceScreenWidth) ? 1 : Scale;
+        Scale = deviceScreenRatio / screenRatio;
+        PosScale = (screenRatio < deviceScreenRatio) ? 1 : Scale;
 
         BackscreenAds = new List<IasBackscreenBannerDetails>();
         MainAds = new List<List<IasMainBannerDetails>>();
@@ -179,7 +179,7 @@ public class GameManager : Singleton<GameManager>
         {
 
             var tempList =
-                mainList.Where(iasMainBannerDetailse => iasMainBannerDetailse.SlotId == currentIndex).ToList();
+                mainList.Where(banner => banner.SlotId == currentIndex).ToList();
 
             if (tempList.Count > 0)
             {
@@ -202,8 +202,8 @@ public class GameManager : Singleton<GameManager>
             url = BackscreenAds[id - 1].AdUrl;
             if (url.Contains(BundleId))
             {
-                url = BackscreenAds[3].AdUrl;
-                return BackscreenAds[3].AdTexture;
+                url = BackscreenAds[BackscreenAdLimit].AdUrl;
+                return BackscreenAds[BackscreenAdLimit].AdTexture;
             }
 
             return BackscreenAds[id - 1].AdTexture;
@@ -222,9 +222,9 @@ public class GameManager : Singleton<GameManager>
     public void GetScale(float editorWidth, float editorHeight)
     {
         float screenRatio = editorWidth / editorHeight;
-        float deviceScreenWidth = (float)Screen.width / (float)Screen.height;
+        float deviceScreenRatio = (float)Screen.width / Screen.height;
 
-        Scale = deviceScreenWidth / screenRatio;
+        Scale = deviceScreenRatio / screenRatio;
     }
 
     public string BundleId;
