@@ -19,7 +19,7 @@ public class AICarScript : MonoBehaviour
     public float avoidSpeed = 10f;
 
     public bool isBreaking;
-    int flag = 0;
+    int obstacleCount = 0;
 
     public float direction;
 
@@ -49,9 +49,9 @@ public class AICarScript : MonoBehaviour
 
     void Update()
     {
-        // flag still holds the previous frame's obstacle count. While it is nonzero, both waypoint
+        // obstacleCount still holds the previous frame's count. While it is nonzero, both waypoint
         // steering and waypoint advance are skipped.
-        if (flag == 0)
+        if (obstacleCount == 0)
         {
             GetSteer();
         }
@@ -148,8 +148,8 @@ public class AICarScript : MonoBehaviour
 
     private void Sensors()
     {
-        // flag counts obstacle hits in this pass only.
-        flag = 0;
+        // The count covers this pass only.
+        obstacleCount = 0;
         float avoidSensitivity = 0;
         Vector3 rightAngleV = Quaternion.AngleAxis(frontSensorAngle, transform.up) * transform.forward;
         Vector3 leftAngleV = Quaternion.AngleAxis(-frontSensorAngle, transform.up) * transform.forward;
@@ -185,7 +185,7 @@ public class AICarScript : MonoBehaviour
             {                
                 Debug.DrawLine(startPoint, hit.point, Color.white);
                 
-                flag++;
+                obstacleCount++;
                 avoidSensitivity -= 1;
                 Debug.DrawLine(startPoint, hit.point, Color.white);
             }
@@ -194,7 +194,7 @@ public class AICarScript : MonoBehaviour
         {
             if (hit.collider.CompareTag("obstacle"))
             {
-                flag++;
+                obstacleCount++;
                 avoidSensitivity -= 1;
                 Debug.DrawLine(startPoint, hit.point, Color.white);
             }
@@ -208,7 +208,7 @@ public class AICarScript : MonoBehaviour
         {
             if (hit.collider.CompareTag("obstacle"))
             {
-                flag++;
+                obstacleCount++;
                 avoidSensitivity += 1;
                 Debug.DrawLine(startPoint, hit.point, Color.white);
             }
@@ -217,7 +217,7 @@ public class AICarScript : MonoBehaviour
         {
             if (hit.collider.CompareTag("obstacle"))
             {
-                flag++;
+                obstacleCount++;
                 avoidSensitivity += 1;
                 Debug.DrawLine(startPoint, hit.point, Color.white);
             }
@@ -228,7 +228,7 @@ public class AICarScript : MonoBehaviour
         {
             if (hit.collider.CompareTag("obstacle"))
             {
-                flag++;
+                obstacleCount++;
                 avoidSensitivity -= 0.5f;
                 Debug.DrawLine(transform.position + sideSensorStartPoint * transform.right, hit.point, Color.white);
             }
@@ -238,7 +238,7 @@ public class AICarScript : MonoBehaviour
         {
             if (hit.collider.CompareTag("obstacle"))
             {
-                flag++;
+                obstacleCount++;
                 avoidSensitivity += 0.5f;
                 Debug.DrawLine(transform.position - sideSensorStartPoint * transform.right, hit.point, Color.white);
             }
@@ -255,7 +255,7 @@ public class AICarScript : MonoBehaviour
             {
                 if (hit.collider.CompareTag("obstacle"))
                 {
-                    flag++;
+                    obstacleCount++;
                     if (hit.normal.x <= 0)
                     {
                         avoidSensitivity = 1;
@@ -300,15 +300,15 @@ public class AICarScript : MonoBehaviour
 
 
         // Steering is overridden only when at least one obstacle was counted.
-        if (flag != 0)
+        if (obstacleCount != 0)
         {
             AvoidSteer(avoidSensitivity);
         }
     }
 
-    void AvoidSteer(float senstivity)
+    void AvoidSteer(float sensitivity)
     {
-        ACar.WheelFl.steerAngle = avoidSpeed * senstivity;
-        ACar.WheelFr.steerAngle = avoidSpeed * senstivity;
+        ACar.WheelFl.steerAngle = avoidSpeed * sensitivity;
+        ACar.WheelFr.steerAngle = avoidSpeed * sensitivity;
     }
 }

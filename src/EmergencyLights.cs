@@ -27,23 +27,23 @@ public class EmergencyLights : MonoBehaviour
             Red.gameObject.SetActive(true);
             // The step grows every frame, so the ramp accelerates. It uses scaled time, so it
             // freezes at timeScale 0, and Speed must be positive for it to finish.
-            var tParam1 = Time.deltaTime*Speed;
+            var tParam = Time.deltaTime*Speed;
 
             while (Red.intensity < 3f)
             {
-                Red.intensity += tParam1;
-                tParam1 += Time.deltaTime*Speed;
+                Red.intensity += tParam;
+                tParam += Time.deltaTime*Speed;
                 yield return null;
             }
             Red.intensity = 1f;
             Red.gameObject.SetActive(false);
 
-            tParam1 = Time.deltaTime*Speed;
+            tParam = Time.deltaTime*Speed;
             Blue.gameObject.SetActive(true);
             while (Blue.intensity < 3f)
             {
-                Blue.intensity += tParam1;
-                tParam1 += Time.deltaTime*Speed;
+                Blue.intensity += tParam;
+                tParam += Time.deltaTime*Speed;
                 yield return null;
             }
             Blue.intensity = 1f;
