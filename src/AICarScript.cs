@@ -148,7 +148,7 @@ public class AICarScript : MonoBehaviour
 
     private void Sensors()
     {
-        // The count covers this pass only.
+        // Counts this pass's obstacle hits only.
         obstacleCount = 0;
         float avoidSensitivity = 0;
         Vector3 rightAngleV = Quaternion.AngleAxis(frontSensorAngle, transform.up) * transform.forward;
